@@ -1,0 +1,1 @@
+<%@ Application Inherits="Tickets.MvcApplication" Language="C#" %>
