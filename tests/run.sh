@@ -33,6 +33,8 @@ check "assignee tickets, counts and name" [ "$(summary 1)" = "[1, 2, 3, 6] [(1, 
 check "group tickets, counts and name" [ "$(summary 2)" = "[1, 2, 4, 7] [(1, 'Open', 2), (2, 'Pending', 1), (3, 'Solved', 1)] Billing $KEYS" ]
 check "dashboard form opens the page" has "$(get /TicketSuperUser/TicketSuperUser/Home)" \
     'action="/TicketSuperUser/TicketSuperUser/TicketAnalyticsDet"' 'name="type"' 'name="ID"' 'name="from"' 'name="to"'
+check "ticket opens from its base64 id" has "$(get /TicketSuperUser/TicketSuperUser/ViewTicket/Mw==)" "Ticket #3" "Wrong bill amount" "Asha Rao"
+check "unknown ticket is 404" [ "$(get /TicketSuperUser/TicketSuperUser/ViewTicket/OTk= -o /dev/null -w '%{http_code}')" = 404 ]
 get /TicketSuperUser/Home/Login -o /dev/null
 check "sign-out ends the session" [ "$(get "$P" -o /dev/null -w '%{http_code}')" = 302 ]
 check "sign-in without returnUrl lands on the dashboard" [ "$(get / -d 'userName=asha&password=asha123' -o /dev/null -w '%{redirect_url}')" = "$B/TicketSuperUser/TicketSuperUser/Home" ]

@@ -1,3 +1,5 @@
+using System;
+using System.Text;
 using System.Web.Mvc;
 using Tickets.Controllers;
 using Tickets.Models;
@@ -39,6 +41,17 @@ namespace Tickets.Areas.TicketSuperUser.Controllers
                 + "join status s on s.status_id = t.last_status" + where + " group by s.status_id, s.type order by s.status_id;"
                 + name, ID, from, to);
             return Json(sets, JsonRequestBehavior.AllowGet);
+        }
+
+        public ActionResult ViewTicket(string code)
+        {
+            string id = Encoding.UTF8.GetString(Convert.FromBase64String(code));
+            var rows = Db.Query(TicketColumns + " where t.ticket_id = @0", id)[0];
+            if (rows.Count == 0)
+            {
+                return HttpNotFound();
+            }
+            return View(rows[0]);
         }
     }
 }
