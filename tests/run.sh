@@ -35,9 +35,14 @@ check "dashboard form opens the page" has "$(get /TicketSuperUser/TicketSuperUse
     'action="/TicketSuperUser/TicketSuperUser/TicketAnalyticsDet"' 'name="type"' 'name="ID"' 'name="from"' 'name="to"'
 check "ticket opens from its base64 id" has "$(get /TicketSuperUser/TicketSuperUser/ViewTicket/Mw==)" "Ticket #3" "Wrong bill amount" "Asha Rao"
 check "unknown ticket is 404" [ "$(get /TicketSuperUser/TicketSuperUser/ViewTicket/OTk= -o /dev/null -w '%{http_code}')" = 404 ]
+C=/TicketSuperUser/Home/ChangePassword
+check "wrong current password refused" has "$(get $C -d 'currentPassword=wrong&newPassword=new1&confirmPassword=new1')" "The current password is wrong"
+check "differing confirmation refused" has "$(get $C -d 'currentPassword=asha123&newPassword=new1&confirmPassword=new2')" "confirmation differ"
+check "password changed" has "$(get $C -d 'currentPassword=asha123&newPassword=new1&confirmPassword=new1')" "Your password has been changed"
 get /TicketSuperUser/Home/Login -o /dev/null
 check "sign-out ends the session" [ "$(get "$P" -o /dev/null -w '%{http_code}')" = 302 ]
-check "sign-in without returnUrl lands on the dashboard" [ "$(get / -d 'userName=asha&password=asha123' -o /dev/null -w '%{redirect_url}')" = "$B/TicketSuperUser/TicketSuperUser/Home" ]
+check "old password no longer signs in" has "$(get / -d 'userName=asha&password=asha123')" "Invalid user name or password"
+check "new password signs in to the dashboard" [ "$(get / -d 'userName=asha&password=new1' -o /dev/null -w '%{redirect_url}')" = "$B/TicketSuperUser/TicketSuperUser/Home" ]
 
 echo "$passed passed, $failed failed"
 [ $failed = 0 ]

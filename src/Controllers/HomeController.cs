@@ -28,5 +28,26 @@ namespace Tickets.Controllers
             }
             return RedirectToAction("Home", "TicketSuperUser", new { area = "TicketSuperUser" });
         }
+
+        [SignedIn]
+        public ActionResult ChangePassword()
+        {
+            return View();
+        }
+
+        [SignedIn]
+        [HttpPost]
+        public ActionResult ChangePassword(string currentPassword, string newPassword, string confirmPassword)
+        {
+            if (newPassword != confirmPassword)
+            {
+                ViewBag.Message = "The new password and its confirmation differ";
+                return View();
+            }
+            var changed = Db.Query("update users set password = @0 where user_id = @1 and password = @2; select changes() as n",
+                newPassword, Session["UserId"], currentPassword)[0][0]["n"];
+            ViewBag.Message = (long)changed == 1 ? "Your password has been changed" : "The current password is wrong";
+            return View();
+        }
     }
 }
