@@ -41,6 +41,7 @@ check "differing confirmation refused" has "$(get $C -d 'currentPassword=asha123
 check "password changed" has "$(get $C -d 'currentPassword=asha123&newPassword=new1&confirmPassword=new1')" "Your password has been changed"
 get /TicketSuperUser/Home/Login -o /dev/null
 check "sign-out ends the session" [ "$(get "$P" -o /dev/null -w '%{http_code}')" = 302 ]
+check "change password needs sign-in" [ "$(get $C -o /dev/null -w '%{redirect_url}')" = "$B/?returnUrl=%2FTicketSuperUser%2FHome%2FChangePassword" ]
 check "old password no longer signs in" has "$(get / -d 'userName=asha&password=asha123')" "Invalid user name or password"
 check "new password signs in to the dashboard" [ "$(get / -d 'userName=asha&password=new1' -o /dev/null -w '%{redirect_url}')" = "$B/TicketSuperUser/TicketSuperUser/Home" ]
 
