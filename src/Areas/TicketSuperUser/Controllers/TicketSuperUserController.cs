@@ -36,10 +36,10 @@ namespace Tickets.Areas.TicketSuperUser.Controllers
                 + " = @0 and t.requested between @1 and @2";
             string name = type == 1 ? "select name as Name from users where user_id = @0"
                 : "select name as Name from groups where group_id = @0";
-            var sets = Db.Query(TicketColumns + where + ";"
-                + "select s.status_id, s.type, count(*) as count from tickets t "
-                + "join status s on s.status_id = t.last_status" + where + " group by s.status_id, s.type order by s.status_id;"
-                + name, ID, from, to);
+            string tickets = TicketColumns + where;
+            var sets = Db.Query(tickets + ";"
+                + "select last_status as status_id, Status as type, count(*) as count from (" + tickets + ") "
+                + "group by last_status order by last_status;" + name, ID, from, to);
             return Json(sets, JsonRequestBehavior.AllowGet);
         }
 
