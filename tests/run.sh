@@ -39,6 +39,7 @@ C=/TicketSuperUser/Home/ChangePassword
 check "wrong current password refused" has "$(get $C -d 'currentPassword=wrong&newPassword=new1&confirmPassword=new1')" "The current password is wrong"
 check "differing confirmation refused" has "$(get $C -d 'currentPassword=asha123&newPassword=new1&confirmPassword=new2')" "confirmation differ"
 check "password changed" has "$(get $C -d 'currentPassword=asha123&newPassword=new1&confirmPassword=new1')" "Your password has been changed"
+check "no password is stored as given" [ "$(sqlite3 src/App_Data/Tickets.db "select count(*) from users where password in ('asha123', 'vikram123', 'new1')")" = 0 ]
 get /TicketSuperUser/Home/Login -o /dev/null
 check "sign-out ends the session" [ "$(get "$P" -o /dev/null -w '%{http_code}')" = 302 ]
 check "change password needs sign-in" [ "$(get $C -o /dev/null -w '%{redirect_url}')" = "$B/?returnUrl=%2FTicketSuperUser%2FHome%2FChangePassword" ]

@@ -5,7 +5,9 @@ create table status (status_id integer primary key, type text);
 create table tickets (ticket_id integer primary key, subject text, brand_id integer, requester text,
     requested text, group_id integer, assignee_id integer, priority text, last_status integer);
 
-insert into users values (1, 'asha', 'asha123', 'Asha Rao'), (2, 'vikram', 'vikram123', 'Vikram Shah');
+insert into users values
+    (1, 'asha', 'dz9BCOmHEz6fxeFQggEkJQ==:jBmlVkoXC/n9oVnxQIJKc/wzIOAmYmrZJKNXq7fFH78=', 'Asha Rao'),
+    (2, 'vikram', '2u6XkXp9GGDUAqn9cfHD3g==:8WIU3xCKkXgVsU6xjORqqDvk9zxV5NHah5V+Wdj6nz8=', 'Vikram Shah');
 insert into groups values (1, 'Billing'), (2, 'Support');
 insert into brands values (1, 'Payments'), (2, 'Travel');
 insert into status values (1, 'Open'), (2, 'Pending'), (3, 'Solved'), (4, 'Closed');

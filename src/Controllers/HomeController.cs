@@ -1,3 +1,5 @@
+using System;
+using System.Security.Cryptography;
 using System.Web.Mvc;
 using Tickets.Models;
 
@@ -14,8 +16,8 @@ namespace Tickets.Controllers
         [HttpPost]
         public ActionResult Login(string userName, string password, string returnUrl)
         {
-            var users = Db.Query("select user_id, name from users where login = @0 and password = @1", userName, password)[0];
-            if (users.Count == 0)
+            var users = Db.Query("select user_id, name, password from users where login = @0", userName)[0];
+            if (users.Count == 0 || Hash(password, (string)users[0]["password"]) != (string)users[0]["password"])
             {
                 ViewBag.Message = "Invalid user name or password";
                 return View();
@@ -44,10 +46,28 @@ namespace Tickets.Controllers
                 ViewBag.Message = "The new password and its confirmation differ";
                 return View();
             }
+            var stored = (string)Db.Query("select password from users where user_id = @0", Session["UserId"])[0][0]["password"];
             var changed = Db.Query("update users set password = @0 where user_id = @1 and password = @2; select changes() as n",
-                newPassword, Session["UserId"], currentPassword)[0][0]["n"];
+                Hash(newPassword, null), Session["UserId"], Hash(currentPassword, stored))[0][0]["n"];
             ViewBag.Message = (long)changed == 1 ? "Your password has been changed" : "The current password is wrong";
             return View();
+        }
+
+        private static string Hash(string password, string stored)
+        {
+            var salt = new byte[16];
+            if (stored == null)
+            {
+                new RNGCryptoServiceProvider().GetBytes(salt);
+            }
+            else
+            {
+                salt = Convert.FromBase64String(stored.Split(':')[0]);
+            }
+            using (var pbkdf2 = new Rfc2898DeriveBytes(password ?? "", salt, 100000, HashAlgorithmName.SHA256))
+            {
+                return Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(pbkdf2.GetBytes(32));
+            }
         }
     }
 }
